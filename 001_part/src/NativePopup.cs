@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class NativePopup : MonoBehaviour {
+
+	class Popup {
+		public bool singleButton;
+
+		private System.Action _positiveCallback;
+		private System.Action _negativeCallback;
+
+		private string _positiveButton;
+		private string _negativeButton;
+
+		public Popup (System.Action positiveButtonCallback, System.Action negativeButtonCallback = null, string positiveButton = "OK", string negativeButton = "Cancel") {
+			_positiveButton = positiveButton;
+			_negativeButton = negativeButton;
+
+			_positiveCallback = positiveButtonCallback;
+			_negativeCallback = negativeButtonCallback;
+
+			if (negativeButtonCallback == null) {
+				singleButton = true;
+			} else {
+				singleButton = false;
+			}
+		}
+
+		public void ButtonPressed (string button) {
+			if (button == _positiveButton) {
+				if (_positiveCallback != null) {
+					_positiveCallback();
+				}
+			} else {
+				if (_negativeCallback != null) {
+					_negativeCallback();
+				}
+			}
+		}
+	}
+
+	// = null creates a single button popup
+	public static void Create (string title, string body, string positiveButton, string negativeButton, System.Action positiveCallback, System.Action negativeCallback) {
+		Popup nPopup = new Popup(positiveCallback, negativeCallback, positiveButton, negativeButton);
+	}
+}
