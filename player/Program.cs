@@ -224,6 +224,14 @@ public static class Program {
 		if (anim != null) {
 			sb.Append(" clip " + (anim.Playing ?? "none"));
 		}
+		Renderer renderer = go.GetComponent<Renderer>();
+		if (renderer != null) {
+			sb.Append(" renderer " + (renderer.enabled ? "on" : "off"));
+		}
+		Collider col = go.GetComponent<Collider>();
+		if (col != null) {
+			sb.Append(" collider " + (col.enabled ? "on" : "off"));
+		}
 		Light light = go.GetComponent<Light>();
 		if (light != null) {
 			sb.Append(string.Format(CultureInfo.InvariantCulture, " light {0:F2}", light.intensity));

@@ -16,6 +16,8 @@ public class IXRITRO3DContentInitializer : MonoBehaviour
 		{
 			controller.current3DContent = gameObject;
 			transform.parent = controller.currentTrackableEventHandler.transform;
+			transform.localPosition = Vector3.zero;
+			transform.localRotation = Quaternion.identity;
 		}
 	}
 }
