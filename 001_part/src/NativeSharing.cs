@@ -113,7 +113,7 @@ public class NativeSharing : MonoBehaviour
 	/// <summary>
 	/// Represents facebook from iOS
 	/// </summary>
-	public static readonly string ACTVT_FACEBOOK = "UIActivityTypePostToTwitter";
+	public static readonly string ACTVT_FACEBOOK = "UIActivityTypePostToFacebook";
 
 	/// <summary>
 	/// Represents weibo from iOS
@@ -123,7 +123,7 @@ public class NativeSharing : MonoBehaviour
 	/// <summary>
 	/// Represents sms from iOS
 	/// </summary>
-	public static readonly string ACTVT_SMS = "UIActivityTypeMessage ";
+	public static readonly string ACTVT_SMS = "UIActivityTypeMessage";
 
 	/// <summary>
 	/// Represents email from iOS
@@ -240,9 +240,7 @@ public class NativeSharing : MonoBehaviour
 	/// <param name="mail_Title">mail subject</param>
 	public void NativeShare_UsingNativeMenu(string filePath, string text_ToShare, string mail_Title)	//Shows native sharing options
 	{
-		// The mail title is not passed on; an empty string goes in its place, so the subject is
-		// always blank.
-		_plugin.Call("Present_SharingMenu_WithPictureAndText", filePath, text_ToShare, string.Empty);
+		_plugin.Call("Present_SharingMenu_WithPictureAndText", filePath, text_ToShare, mail_Title);
 	}
 	
 	//callback from java
@@ -289,10 +287,10 @@ public class NativeSharing : MonoBehaviour
 				if (PrintSuccess != null)
 					PrintSuccess();
 				break;
-			// A camera roll result raises the text message event, not SavedSuccess.
+			// A camera roll result is a saved picture.
 			case "CameraRoll" :
-				if (TextMessageSuccess != null)
-					TextMessageSuccess();
+				if (SavedSuccess != null)
+					SavedSuccess();
 				break;
 			case "Contact" :
 				if (AssignContactSuccess != null)
@@ -348,10 +346,10 @@ public class NativeSharing : MonoBehaviour
 				if (PrintFailed != null)
 					PrintFailed();
 				break;
-			// A camera roll failure raises TextMessageFailed, not SavedFailed.
+			// A camera roll failure is a picture that was not saved.
 			case "CameraRoll" :
-				if (TextMessageFailed != null)
-					TextMessageFailed();
+				if (SavedFailed != null)
+					SavedFailed();
 				break;
 			case "Contact" :
 				if (AssignContactFailed != null)
