@@ -52,6 +52,7 @@ public static partial class Scenes {
 		debrief.Enhance<CommandCenter_Enhancement_Ending>(1).Set("_videoController", video);
 		video.Set("_controller", controller).Set("_SecondConversation", debrief);
 		Target("ImageTarget - 4 - CommandCenter", "MS6_CommandCenter", controller, hexes, "DuringShowContent", "CommandCenter", briefing, "", "");
+		BuildGameTarget(controller, hexes);
 	}
 
 	private static void BuildTurboCycle (Transform root) {
