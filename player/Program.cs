@@ -37,6 +37,7 @@ public static class Program {
 		}
 		Application.persistentDataPath = Path.GetFullPath(data);
 		Directory.CreateDirectory(Application.persistentDataPath);
+		Orient(DeviceOrientation.LandscapeLeft);
 		Scenes.Register();
 		if (!Application.CanStreamedLevelBeLoaded(scene)) {
 			Console.WriteLine("player: no scene " + scene);
@@ -60,6 +61,12 @@ public static class Program {
 			Engine.Send(c, "OnApplicationQuit");
 		}
 		return 0;
+	}
+
+	// The device turns: what the orientation sensor reports and what the gyroscope reads.
+	private static void Orient (DeviceOrientation orientation) {
+		Input.deviceOrientation = orientation;
+		SensorHelper.deviceRotation = Quaternion.Euler(0, 0, orientation == DeviceOrientation.Portrait ? 0 : 90);
 	}
 
 	private static void Frames (float seconds) {
@@ -108,8 +115,7 @@ public static class Program {
 			Engine.Frame();
 			break;
 		case "orient":
-			Input.deviceOrientation = (DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), rest);
-			SensorHelper.deviceRotation = Quaternion.Euler(0, 0, Input.deviceOrientation == DeviceOrientation.Portrait ? 0 : 90);
+			Orient((DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), rest));
 			Engine.Frame();
 			break;
 		case "answer":
@@ -211,12 +217,22 @@ public static class Program {
 		return c.ToString();
 	}
 
+	// Every object of that name, one a line.
 	private static void Show (string name) {
-		GameObject go = GameObject.Find(name) ?? Find(name);
-		if (go == null) {
-			Console.WriteLine("player: no object " + name);
-			return;
+		bool any = false;
+		foreach (Component c in Engine.AllComponents()) {
+			if (c is Transform && c.name == name) {
+				any = true;
+				Show(c.gameObject);
+			}
 		}
+		if (!any) {
+			Console.WriteLine("player: no object " + name);
+		}
+	}
+
+	private static void Show (GameObject go) {
+		string name = go.name;
 		Transform t = go.transform;
 		StringBuilder sb = new StringBuilder("show: " + name + (go.activeInHierarchy ? " active" : " inactive"));
 		sb.Append(" position " + t.position + " euler " + t.eulerAngles + " scale " + t.lossyScale);
@@ -234,7 +250,7 @@ public static class Program {
 		}
 		Light light = go.GetComponent<Light>();
 		if (light != null) {
-			sb.Append(string.Format(CultureInfo.InvariantCulture, " light {0:F2}", light.intensity));
+			sb.Append(string.Format(CultureInfo.InvariantCulture, " light {0:F2}", Math.Round(light.intensity, 2) + 0.0));
 		}
 		foreach (AudioSource audio in go.GetComponents<AudioSource>()) {
 			sb.Append(" audio " + (audio.isPlaying ? audio.clip.name : "none"));
@@ -242,12 +258,4 @@ public static class Program {
 		Console.WriteLine(sb);
 	}
 
-	private static GameObject Find (string name) {
-		foreach (Component c in Engine.AllComponents()) {
-			if (c is Transform && c.name == name) {
-				return c.gameObject;
-			}
-		}
-		return null;
-	}
 }

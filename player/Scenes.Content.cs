@@ -65,14 +65,13 @@ public static partial class Scenes {
 		Obj("Wheel_Front", cycle.transform, 1, -0.5f, 0).Add<MeshRenderer>();
 		Obj("Wheel_Back", cycle.transform, -1, -0.5f, 0).Add<MeshRenderer>();
 		GameObject trail = Obj("Trail", root);
-		trail.SetActive(false);
 		cycle.Add<StreakAdder>().trailPrefab = trail;
 	}
 
 	private static void BuildSteel (Transform root) {
 		GameObject steel = Obj("Steel", root);
 		steel.Add<MeshRenderer>();
-		Animation anim = steel.Clips("enter", 2f, "idle", 1f, "activate", 2f, "wave", 2f);
+		Animation anim = steel.Clips("enter", 2f, "idle", 2f, "activate", 2f, "wave", 2f);
 		GameObject controller = Obj("SteelController", root);
 		controller.Add<SteelAnimationController>()
 			.Set("steelAnimation", anim)

@@ -50,6 +50,11 @@ namespace UnityEngine {
 
 		// Slab test in the box's own space; the ray's parameter is the same there.
 		internal override bool Raycast (Ray ray, out float distance) {
+			Vector3 scale = transform.lossyScale;
+			distance = 0;
+			if (scale.x == 0 || scale.y == 0 || scale.z == 0) {
+				return false;
+			}
 			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
 			Vector3 d = transform.InverseTransformDirection(ray.direction);
 			float tMin = 0, tMax = float.MaxValue;
