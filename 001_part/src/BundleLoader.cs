@@ -62,7 +62,7 @@ public partial class BundleLoader : MonoBehaviour {
 		if (File.Exists(path)) {
 			Debug.Log ("Loading asset bundle from disk: " + path) ;
 			bundle  = AssetBundle.CreateFromFile(path);
-		} else if (File.Exists(streamedPath) && _version > _lastVersion) {
+		} else if (File.Exists(streamedPath) && _version <= _lastVersion) {
 			Debug.Log ("Loading cached asset bundle from disk: " + streamedPath);
 			bundle = AssetBundle.CreateFromFile(streamedPath);
 		} else {
@@ -114,6 +114,10 @@ public partial class BundleLoader : MonoBehaviour {
 	}
 	
 	public static void Unload(string name) {
+		if (Instance._bundles.ContainsKey(name) && Instance._bundles[name] != null) {
+			Instance._bundles[name].Unload(false);
+			Instance._bundles[name] = null;
+		}
 	}
 
 	private static bool isBundleAvailable(string name) {

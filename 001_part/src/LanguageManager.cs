@@ -11,6 +11,11 @@ public class LanguageManager {
 
 	private ConfigFileParser cfp;
 
+	// Reads the configured language before appLanguage is first used.
+	static LanguageManager () {
+		new LanguageManager();
+	}
+
 	private LanguageManager () {
 		
 		cfp = new ConfigFileParser("language");
@@ -20,7 +25,7 @@ public class LanguageManager {
 		if (lang == "english") {
 			appLanguage = Lang.English;
 		} else if (lang == "french") {
-			appLanguage = Lang.English;
+			appLanguage = Lang.French;
 		} 
 
 	}

@@ -41,5 +41,25 @@ public class NativePopup : MonoBehaviour {
 	// = null creates a single button popup
 	public static void Create (string title, string body, string positiveButton, string negativeButton, System.Action positiveCallback, System.Action negativeCallback) {
 		Popup nPopup = new Popup(positiveCallback, negativeCallback, positiveButton, negativeButton);
+
+		if (Application.isEditor) {
+			GameObject go = new GameObject("NativeEditorPopup");
+			go.AddComponent<NativeEditorPopup>().Setup(title, body, positiveButton, negativeButton, positiveCallback, negativeCallback);
+			return;
+		}
+
+		// The pressed button comes back once, to this popup.
+		System.Action<string> pressed = null;
+		pressed = (button) => {
+			EtceteraAndroidManager.alertButtonClickedEvent -= pressed;
+			nPopup.ButtonPressed(button);
+		};
+		EtceteraAndroidManager.alertButtonClickedEvent += pressed;
+
+		if (nPopup.singleButton) {
+			EtceteraAndroid.showAlert(title, body, positiveButton);
+		} else {
+			EtceteraAndroid.showAlert(title, body, positiveButton, negativeButton);
+		}
 	}
 }

@@ -326,9 +326,15 @@ namespace UnityEngine {
 	// A file of names, one a line: the first is the main asset; the names of streamed scenes become loadable.
 	public class AssetBundle : Object {
 		private string[] names;
+		private GameObject asset;
 
 		public Object mainAsset {
-			get { return names.Length > 0 ? new GameObject(names[0]) : null; }
+			get {
+				if (asset == null && names.Length > 0) {
+					asset = new GameObject(names[0]);
+				}
+				return asset;
+			}
 		}
 
 		public static AssetBundle CreateFromFile (string path) {
@@ -349,6 +355,9 @@ namespace UnityEngine {
 		public void Unload (bool unloadAllLoadedObjects) {
 			foreach (string n in names) {
 				Engine.bundledScenes.Remove(n);
+			}
+			if (asset != null) {
+				Engine.DestroyNow(asset);
 			}
 			destroyed = true;
 		}
