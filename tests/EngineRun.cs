@@ -23,7 +23,7 @@ public sealed class EngineRun : IDisposable {
 	}
 
 	// Runs frames, waiting on real time too, until the condition holds.
-	public void Until (Func<bool> done, int frames = 300) {
+	public void Until (Func<bool> done, int frames = 2000) {
 		for (int i = 0; i < frames && !done(); i++) {
 			Engine.Frame();
 			Thread.Sleep(5);

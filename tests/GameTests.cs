@@ -51,13 +51,13 @@ public class GameTests {
 			watch.Append("wait 0.1; screen; show Game Camera; ");
 		}
 		string output = PlayerRun.Run(Unlock + "press btn_UnlockGame_Launch; wait 2.5; tap 640 360; show TurboBlast(Clone); wait 0.5; screen; show Elementor; " +
-			Taps(40) + "wait 0.5; screen; " + Taps(120) + "show LevelUp_Label; " + watch, "Start_PlayGame");
+			Taps(40) + "wait 0.5; screen; " + Taps(120) + watch + "show LevelUp_Label", "Start_PlayGame");
 		string[] screens = output.Each("screen");
 		Assert.Contains("show: TurboBlast(Clone) active", output.After("show TurboBlast(Clone)"));
 		Assert.Contains("screen: Score_Label \"20\"", screens[0]);
 		Assert.Contains("clip stagger", output.Each("show Elementor")[0]);
 		Assert.Contains("screen: Combo_Label \"x2\" color green", screens[1]);
-		Assert.DoesNotContain("position (0.0, 500.0, 0.0)", output.After("show LevelUp_Label"));
+		Assert.Contains("position (0.0, -800.0, 0.0)", output.After("show LevelUp_Label"));
 		string hurt = screens.Skip(2).First(s => s.Contains("health-red"));
 		Assert.Contains("screen: Health_3 [health-red]", hurt);
 		Assert.Contains("screen: Health_1 [health-green]", hurt);
@@ -88,10 +88,11 @@ public class GameTests {
 	[Fact]
 	public void GameTargetPlaysTheGameInsideTheArViewAndGoesBack () {
 		string start = "wait 1; press Menu_Main; wait 1; found MS5_Game; wait 0.5; show Elementor; wait 2; show ARCamera - 2; ";
-		string output = PlayerRun.Run(start + "press btn_Continue; wait 29; screen; wait 8; screen; press btn_Locked; wait 1; screen; show ARCamera - 2; show Game_Root");
+		string output = PlayerRun.Run(start + "press btn_Continue; wait 2; screen; wait 27; screen; wait 8; screen; press btn_Locked; wait 1; screen; show ARCamera - 2; show Game_Root");
 		Assert.Contains("clip enter", output.After("show Elementor"));
 		Assert.Contains("show: ARCamera - 2 inactive", output.Each("show ARCamera - 2")[0]);
-		string[] screens = output.Each("screen");
+		string[] screens = output.Each("screen").Skip(1).ToArray();
+		Assert.Contains("screen: HUD_Label", output.Each("screen")[0]);
 		Assert.Contains("Tap to fire the Turbo Blaster", screens[0]);
 		Assert.DoesNotContain("Popup_EndLocked", screens[0]);
 		Assert.Contains("screen: Popup_EndLocked_Text", screens[1]);
