@@ -86,7 +86,7 @@ public class ContentTests {
 		Assert.Contains("device: movie Video.mp4", taps[1]);
 		Assert.Contains("device: movie Video.mp4", taps[2]);
 		Assert.DoesNotContain("device: movie", taps[3]);
-		string unarmed = PlayerRun.Run(MenuClosed + "found MS1_TurboCycle; wait 1; tap 640 360");
+		string unarmed = PlayerRun.Run(MenuClosed + "found MS6_CommandCenter; wait 2; lost MS6_CommandCenter; found MS1_TurboCycle; wait 1; tap 640 360");
 		Assert.DoesNotContain("device: movie", unarmed);
 	}
 }
