@@ -38,17 +38,11 @@ namespace UnityEngine {
 			this.z = z;
 		}
 
-		public Vector3 (float x, float y) : this(x, y, 0) {
-		}
-
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -81,16 +75,8 @@ namespace UnityEngine {
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
-		public static float Dot (Vector3 a, Vector3 b) {
-			return a.x * b.x + a.y * b.y + a.z * b.z;
-		}
-
 		public static Vector3 Cross (Vector3 a, Vector3 b) {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
-		public static float Distance (Vector3 a, Vector3 b) {
-			return (a - b).magnitude;
 		}
 
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) {
@@ -219,10 +205,6 @@ namespace UnityEngine {
 			float n = (float)Math.Sqrt(Dot(q, q));
 			return n > 0 ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : identity;
 		}
-
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) {
-			return Lerp(a, b, t);
-		}
 	}
 
 	public struct Color {
@@ -241,7 +223,6 @@ namespace UnityEngine {
 		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color magenta { get { return new Color(1, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static Color Lerp (Color a, Color b, float t) {
 			t = Mathf.Clamp01(t);
@@ -297,10 +278,6 @@ namespace UnityEngine {
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		public Vector3 GetPoint (float distance) {
-			return origin + direction * distance;
-		}
 	}
 
 	public static class Mathf {
@@ -314,11 +291,7 @@ namespace UnityEngine {
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static int Max (int a, int b) { return a > b ? a : b; }
-		public static float Min (float a, float b) { return a < b ? a : b; }
-		public static float Abs (float v) { return Math.Abs(v); }
 		public static float Round (float v) { return (float)Math.Round(v); }
-		public static float Sin (float v) { return (float)Math.Sin(v); }
-		public static float Cos (float v) { return (float)Math.Cos(v); }
 
 		public static float Repeat (float t, float length) {
 			return t - (float)Math.Floor(t / length) * length;
@@ -335,11 +308,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		private static System.Random rng = new System.Random();
-
-		public static void InitState (int seed) {
-			rng = new System.Random(seed);
-		}
+		private static readonly System.Random rng = new System.Random();
 
 		public static int Range (int min, int max) {
 			return max <= min ? min : rng.Next(min, max);
@@ -347,10 +316,6 @@ namespace UnityEngine {
 
 		public static float Range (float min, float max) {
 			return min + (float)rng.NextDouble() * (max - min);
-		}
-
-		public static float value {
-			get { return (float)rng.NextDouble(); }
 		}
 
 		public static Vector3 insideUnitSphere {

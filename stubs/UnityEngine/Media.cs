@@ -202,14 +202,6 @@ namespace UnityEngine {
 			Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
 		}
 
-		public Color GetPixel (int x, int y) {
-			return pixels[y * width + x];
-		}
-
-		public void SetPixel (int x, int y, Color c) {
-			pixels[y * width + x] = c;
-		}
-
 		public void Apply () {
 		}
 
@@ -411,10 +403,6 @@ namespace UnityEngine {
 
 		public float progress {
 			get { return isDone ? 1 : 0; }
-		}
-
-		public string text {
-			get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); }
 		}
 
 		public AssetBundle assetBundle {

@@ -91,10 +91,6 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-
-		public static T FindObjectOfType<T> () where T : Object {
-			return (T)FindObjectOfType(typeof(T));
-		}
 	}
 
 	public sealed class GameObject : Object {
@@ -113,12 +109,6 @@ namespace UnityEngine {
 			Transform t = new Transform();
 			t.gameObject = this;
 			components.Add(t);
-		}
-
-		public GameObject (string name, params Type[] types) : this(name) {
-			foreach (Type type in types) {
-				AddComponent(type);
-			}
 		}
 
 		public GameObject gameObject {
@@ -169,15 +159,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public Component GetComponent (Type type) {
-			foreach (Component c in components) {
-				if (type.IsInstanceOfType(c) && !c.destroyed) {
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T> () where T : class {
 			List<T> found = new List<T>();
 			foreach (Component c in components) {
@@ -186,11 +167,6 @@ namespace UnityEngine {
 				}
 			}
 			return found.ToArray();
-		}
-
-		public T GetComponentInChildren<T> () where T : class {
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : class {
@@ -226,15 +202,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public static GameObject FindWithTag (string tag) {
-			foreach (GameObject go in Engine.objects) {
-				if (go.tag == tag && go.activeInHierarchy) {
-					return go;
-				}
-			}
-			return null;
-		}
-
 		public Animation animation {
 			get { return GetComponent<Animation>(); }
 		}
@@ -245,10 +212,6 @@ namespace UnityEngine {
 
 		public Collider collider {
 			get { return GetComponent<Collider>(); }
-		}
-
-		public Renderer renderer {
-			get { return GetComponent<Renderer>(); }
 		}
 	}
 
@@ -281,24 +244,12 @@ namespace UnityEngine {
 			get { return gameObject.collider; }
 		}
 
-		public Renderer renderer {
-			get { return gameObject.renderer; }
-		}
-
 		public T GetComponent<T> () where T : class {
 			return gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent (Type type) {
-			return gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T> () where T : class {
 			return gameObject.GetComponents<T>();
-		}
-
-		public T GetComponentInChildren<T> () where T : class {
-			return gameObject.GetComponentInChildren<T>();
 		}
 
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : class {
@@ -347,17 +298,9 @@ namespace UnityEngine {
 		public void StopCoroutine (string methodName) {
 			Engine.StopCoroutines(this, methodName);
 		}
-
-		public void StopAllCoroutines () {
-			Engine.StopCoroutines(this, null);
-		}
-
-		public static void print (object message) {
-			Debug.Log(message);
-		}
 	}
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		private Transform _parent;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition = Vector3.zero;
@@ -391,14 +334,6 @@ namespace UnityEngine {
 			get { return _parent == null ? this : _parent.root; }
 		}
 
-		public int childCount {
-			get { return children.Count; }
-		}
-
-		public Transform GetChild (int index) {
-			return children[index];
-		}
-
 		public Transform Find (string childName) {
 			foreach (Transform child in children) {
 				if (child.name == childName) {
@@ -406,10 +341,6 @@ namespace UnityEngine {
 				}
 			}
 			return null;
-		}
-
-		public IEnumerator GetEnumerator () {
-			return children.ToArray().GetEnumerator();
 		}
 
 		public Vector3 lossyScale {
@@ -440,14 +371,6 @@ namespace UnityEngine {
 			get { return rotation * Vector3.forward; }
 		}
 
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
-		}
-
-		public Vector3 right {
-			get { return rotation * Vector3.right; }
-		}
-
 		public Vector3 TransformPoint (Vector3 p) {
 			return position + rotation * Vector3.Scale(lossyScale, p);
 		}
@@ -466,10 +389,6 @@ namespace UnityEngine {
 
 		public void Rotate (Vector3 axis, float angle) {
 			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-		}
-
-		public void Rotate (Vector3 eulers) {
-			localRotation = localRotation * Quaternion.Euler(eulers);
 		}
 
 		public void LookAt (Transform target) {

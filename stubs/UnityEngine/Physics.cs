@@ -14,7 +14,6 @@ namespace UnityEngine {
 
 	public class Light : Behaviour {
 		public float intensity = 1;
-		public Color color = Color.white;
 	}
 
 	public class Collider : Component {
@@ -79,17 +78,10 @@ namespace UnityEngine {
 	public struct RaycastHit {
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
-
-		public Transform transform {
-			get { return collider.transform; }
-		}
 	}
 
 	public class Rigidbody : Component {
 		public Vector3 velocity = Vector3.zero;
-		public bool isKinematic;
-		public bool useGravity;
 
 		// Mass 1: a force acts for one physics step of 0.02 s.
 		public void AddForce (Vector3 force) {
@@ -116,7 +108,7 @@ namespace UnityEngine {
 			foreach (Collider c in Colliders()) {
 				if (c.Raycast(ray, out float d) && d < best) {
 					best = d;
-					hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+					hit = new RaycastHit { collider = c, distance = d };
 				}
 			}
 			return hit.collider != null;
@@ -134,7 +126,7 @@ namespace UnityEngine {
 
 		internal static void Simulate (float dt) {
 			foreach (Component c in Engine.ActiveComponents()) {
-				if (c is Rigidbody body && !body.isKinematic) {
+				if (c is Rigidbody body) {
 					body.transform.position += body.velocity * dt;
 				}
 			}

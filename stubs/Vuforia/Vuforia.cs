@@ -7,8 +7,9 @@ public interface ITrackableEventHandler {
 	void OnTrackableStateChanged (TrackableBehaviour.Status previousStatus, TrackableBehaviour.Status newStatus);
 }
 
+
+
 public interface IEditorTrackableBehaviour {
-	string TrackableName { get; }
 }
 
 public class TrackableBehaviour : MonoBehaviour {
@@ -24,16 +25,8 @@ public class TrackableBehaviour : MonoBehaviour {
 		get { return mTrackableName; }
 	}
 
-	public Status CurrentStatus {
-		get { return status; }
-	}
-
 	public void RegisterTrackableEventHandler (ITrackableEventHandler handler) {
 		handlers.Add(handler);
-	}
-
-	public bool UnregisterTrackableEventHandler (ITrackableEventHandler handler) {
-		return handlers.Remove(handler);
 	}
 
 	// The tracker's first frame reports the target as not found.
@@ -86,16 +79,11 @@ public class TargetFinder {
 	}
 
 	public struct TargetSearchResult {
-		public string TargetName;
-		public string UniqueTargetId;
-		public string MetaData;
 	}
 }
 
 public class Marker {
-	public int MarkerID;
 }
 
 public class MultiTarget {
-	public string Name;
 }
