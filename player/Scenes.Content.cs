@@ -39,12 +39,13 @@ public static partial class Scenes {
 		Target("ImageTarget - 3 - MaxFloor", "MS3_MaxFloor", controller, hexes, "Custom", "MaxFloor", null,
 			"TURBO MODES", "Tap Max to switch to his next Turbo mode.");
 
-		// The command centre: the first conversation arms the video, the second follows the movie.
+		// The command centre: continuing the first conversation's first step arms the video, the second
+		// conversation follows the movie.
 		CommandCenter_VideoController video = Obj("CommandCenter_VideoController").Add<CommandCenter_VideoController>();
 		IXRITROConversation briefing = Conversation("Conversation_CommandCenter", controller.transform,
 			Forge, "Welcome to the N-Tek command centre, agent.",
 			Steel, "Tap the screen to watch the mission briefing.");
-		briefing.Enhance<CommandCenter_Enhancement>(0).Set("_videoController", video);
+		briefing.Enhance<CommandCenter_Enhancement>(0, true).Set("_videoController", video);
 		briefing.Enhance<CommandCenter_DisableContinueEnhancement>(1).Set("narrativeContinueButton", continueButton);
 		IXRITROConversation debrief = Conversation("Conversation_CommandCenter_Ending", controller.transform,
 			Forge, "That was the mission. Good luck out there.",

@@ -78,15 +78,17 @@ public class ContentTests {
 
 	[Fact]
 	public void CommandCentreTapPlaysTheVideoThenTheSecondConversationAndMayReplay () {
-		string output = PlayerRun.Run(MenuClosed + "found MS6_CommandCenter; wait 2; tap 640 360; wait 2; screen; press btn_Continue; wait 2; tap 640 360; " +
-			"press btn_Continue; wait 2; tap 640 360; press btn_Home; wait 1; tap 640 360");
+		string narrativeEnded = MenuClosed + "press btn_Continue; wait 1; press btn_Continue; wait 1; press btn_Continue; wait 1; ";
+		string output = PlayerRun.Run(narrativeEnded + "found MS6_CommandCenter; wait 2; tap 640 360; press btn_Continue; wait 2; tap 640 360; wait 2; screen; " +
+			"press btn_Continue; wait 2; tap 640 360; press btn_Continue; wait 2; tap 640 360; press btn_Home; wait 1; tap 640 360");
 		string[] taps = output.Each("tap 640 360");
-		Assert.Contains("device: movie Video.mp4", taps[0]);
-		Assert.Contains("That was the mission. Good luck out there.", output.After("screen"));
+		Assert.DoesNotContain("device: movie", taps[0]);
 		Assert.Contains("device: movie Video.mp4", taps[1]);
+		Assert.Contains("That was the mission. Good luck out there.", output.After("screen"));
 		Assert.Contains("device: movie Video.mp4", taps[2]);
-		Assert.DoesNotContain("device: movie", taps[3]);
-		string unarmed = PlayerRun.Run(MenuClosed + "found MS6_CommandCenter; wait 2; lost MS6_CommandCenter; found MS1_TurboCycle; wait 1; tap 640 360");
+		Assert.Contains("device: movie Video.mp4", taps[3]);
+		Assert.DoesNotContain("device: movie", taps[4]);
+		string unarmed = PlayerRun.Run(narrativeEnded + "found MS6_CommandCenter; wait 2; press btn_Continue; wait 1; lost MS6_CommandCenter; found MS1_TurboCycle; wait 1; tap 640 360");
 		Assert.DoesNotContain("device: movie", unarmed);
 	}
 }

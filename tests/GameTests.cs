@@ -68,8 +68,8 @@ public class GameTests {
 	[Fact]
 	public void UnlockedGameEndsWithTheLastTickAndComparesTheHighScore () {
 		string data = PlayerRun.NewDataFolder();
-		string play = "press btn_UnlockGame_Launch; wait 2.5; " + Taps(160) + "wait 60; screen; ";
-		string output = PlayerRun.Run(Unlock + play + "press btn_Unlocked; wait 1; screen", "Start_PlayGame", data);
+		string play = "press btn_UnlockGame_Launch; wait 2.5; " + Taps(160) + string.Concat(Enumerable.Repeat("tap 640 360; wait 0.1; ", 400)) + "wait 60; screen; ";
+		string output = PlayerRun.Run(Unlock + play + "press btn_Unlocked; wait 1; screen; press btn_UnlockGame_Launch; wait 2.5; tap 640 360; wait 0.5; screen", "Start_PlayGame", data);
 		string[] screens = output.Each("screen");
 		int score = int.Parse(System.Text.RegularExpressions.Regex.Match(screens[0], "YOUR SCORE\\\\n(\\d+)").Groups[1].Value);
 		Assert.True(score > 4000);
@@ -78,6 +78,8 @@ public class GameTests {
 		Assert.Equal(3, Regex(screens[0], "health-red"));
 		Assert.Contains("screen: Popup_StartUnlocked_Text", screens[1]);
 		Assert.Equal(3, Regex(screens[1], "health-green"));
+		Assert.Contains("screen: Score_Label \"20\"", screens[2]);
+		Assert.Contains("screen: Combo_Label \"x1\"\n", screens[2]);
 		string prefs = Path.Combine(data, "playerprefs.txt");
 		File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("Game_HighScore\t" + score, "Game_HighScore\t999999"));
 		string again = PlayerRun.Run("wait 1; " + play, "Start_PlayGame", data).Each("screen")[0];

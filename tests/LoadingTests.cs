@@ -153,6 +153,8 @@ public class LoadingTests {
 			NativePopup.Create("Quit", "Leave the mission?", "Yes", "No", () => pressed += "yes ", () => pressed += "no ");
 			Assert.Contains("device: alert Quit: Leave the mission? [Yes|No]", run.Output);
 			EtceteraAndroidManager.Button("No");
+			NativePopup.Create("Quit", "Leave the mission?", "Yes", "No", () => pressed += "yes ", () => pressed += "no ");
+			EtceteraAndroidManager.Cancel();
 			NativePopup.Create("Saved", "Photo saved.", "OK", "Cancel", () => pressed += "ok ", null);
 			Assert.Contains("device: alert Saved: Photo saved. [OK]", run.Output);
 			EtceteraAndroidManager.Button("OK");

@@ -27,21 +27,22 @@ public class ScanningTests {
 
 	[Fact]
 	public void ConversationPlaysStepByStepThenAttachesTheContent () {
-		string output = PlayerRun.Run(MenuClosed +
+		string output = PlayerRun.Run(MenuClosed + "wait 1; press btn_Continue; wait 2; screen; press btn_Continue; wait 1; press btn_Continue; wait 1; " +
 			"found MS2_Steel; wait 1.5; screen; press btn_Continue; wait 1; screen; press btn_Continue; wait 1; screen; " +
 			"press btn_Continue; wait 1; screen; show Steel; " +
 			"found MS6_CommandCenter; wait 2; press btn_Continue; wait 2; screen");
 		string[] screens = output.Each("screen");
-		Assert.Contains("screen: Narrative_Text \"Max, it's me. Watch this.\"", screens[0]);
-		Assert.Contains("screen: Portrait_Steel", screens[0]);
-		Assert.DoesNotContain("flurry: event N-Tek experience: SteelReveal", output.Substring(0, output.IndexOf("> wait 1.5")) + screens[2]);
-		Assert.Contains("Turbo mode, engage!", screens[1]);
-		Assert.Contains("screen: Portrait_Forge", screens[2]);
-		Assert.DoesNotContain("Narrative_Text", screens[3]);
+		Assert.Contains("screen: Narrative_Text \"Each marker holds a piece of the mission.\"", screens[0]);
+		Assert.Contains("screen: Narrative_Text \"Max, it's me. Watch this.\"", screens[1]);
+		Assert.Contains("screen: Portrait_Steel", screens[1]);
+		Assert.DoesNotContain("flurry: event N-Tek experience: SteelReveal", output.Substring(0, output.IndexOf("> wait 1.5")) + screens[3]);
+		Assert.Contains("Turbo mode, engage!", screens[2]);
+		Assert.Contains("screen: Portrait_Forge", screens[3]);
+		Assert.DoesNotContain("Narrative_Text", screens[4]);
 		Assert.Contains("flurry: event N-Tek experience: SteelReveal", output);
 		Assert.Contains("position (0.0, 0.0, 10.0)", output.After("show Steel"));
-		Assert.Contains("Tap the screen to watch", screens[4]);
-		Assert.DoesNotContain("btn_Continue", screens[4]);
+		Assert.Contains("Tap the screen to watch", screens[5]);
+		Assert.DoesNotContain("btn_Continue", screens[5]);
 	}
 
 	[Fact]

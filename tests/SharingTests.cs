@@ -61,10 +61,11 @@ public class SharingTests {
 	[Fact]
 	public void TestButtonsShareTakePhotosAndRemoveOthers () {
 		string data = PlayerRun.NewDataFolder();
-		string output = PlayerRun.Run(Tracked + "press Button_photo; wait 1; press Button_share; press Button_test; show Button_test", "", data);
+		string output = PlayerRun.Run(Tracked + "press Button_photo; wait 1; press Button_share; press Button_test; show Button_test", "Start_Test", data);
 		string photo = Directory.GetFiles(data, "screenshot*.png").Single();
 		Assert.Contains("device: share " + photo, output.After("press Button_share"));
 		Assert.Contains("player: no object Button_test", output.After("show Button_test"));
+		Assert.Contains("player: no active object Button_share", PlayerRun.Run(Tracked + "press btn_Screenshot; wait 1; press Button_share"));
 	}
 }
 

@@ -48,13 +48,19 @@ public class NativePopup : MonoBehaviour {
 			return;
 		}
 
-		// The pressed button comes back once, to this popup.
+		// The pressed button comes back once, to this popup; a cancel calls neither callback.
 		System.Action<string> pressed = null;
-		pressed = (button) => {
+		System.Action closed = null;
+		closed = () => {
 			EtceteraAndroidManager.alertButtonClickedEvent -= pressed;
+			EtceteraAndroidManager.alertCancelledEvent -= closed;
+		};
+		pressed = (button) => {
+			closed();
 			nPopup.ButtonPressed(button);
 		};
 		EtceteraAndroidManager.alertButtonClickedEvent += pressed;
+		EtceteraAndroidManager.alertCancelledEvent += closed;
 
 		if (nPopup.singleButton) {
 			EtceteraAndroid.showAlert(title, body, positiveButton);

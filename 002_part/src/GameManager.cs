@@ -282,6 +282,13 @@ public class GameManager : MonoBehaviour
         curLevel = 0;
         health = healthTicks.Length;
         score_multiplier = 1;
+        if (current_Combo > 1)
+        {
+            current_Combo = 1;
+
+            if(Action_ComboDecrease != null)
+                Action_ComboDecrease();
+        }
         scoreLabel.text = "0";
         score = 0;
 

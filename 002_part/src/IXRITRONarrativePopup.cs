@@ -45,6 +45,7 @@ public class IXRITRONarrativePopup : MonoBehaviour
 	public void SetText(string title, string text)
 	{
 		// Resetting these lets the new text animate from the start.
+		StopCoroutine("BeginTextAnimation");
 		textWasAnimated = false;
 		forceStopAnimation = false;
 		
