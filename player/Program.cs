@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -66,7 +67,8 @@ public static class Program {
 	// The device turns: what the orientation sensor reports and what the gyroscope reads.
 	private static void Orient (DeviceOrientation orientation) {
 		Input.deviceOrientation = orientation;
-		SensorHelper.deviceRotation = Quaternion.Euler(0, 0, orientation == DeviceOrientation.Portrait ? 0 : 90);
+		float roll = orientation == DeviceOrientation.Portrait ? 0 : orientation == DeviceOrientation.PortraitUpsideDown ? 180 : orientation == DeviceOrientation.LandscapeRight ? -90 : 90;
+		SensorHelper.deviceRotation = Quaternion.Euler(0, 0, roll);
 	}
 
 	private static void Frames (float seconds) {
@@ -106,6 +108,10 @@ public static class Program {
 			break;
 		case "found":
 		case "lost":
+			if (!Engine.ActiveComponents().Any(c => c is QCARBehaviour camera && camera.enabled)) {
+				Console.WriteLine("player: no AR camera is running");
+				return;
+			}
 			TrackableBehaviour target = Target(rest);
 			if (target == null) {
 				Console.WriteLine("player: no image target " + rest + " in view");
@@ -159,7 +165,7 @@ public static class Program {
 			return;
 		}
 		Collider col = go.GetComponent<Collider>();
-		if (col != null && !col.enabled) {
+		if (col != null && !col.enabled || !Visible(go.transform)) {
 			Console.WriteLine("player: " + name + " takes no press now");
 			return;
 		}
@@ -184,9 +190,16 @@ public static class Program {
 		return s.x != 0 && s.y != 0 && s.z != 0;
 	}
 
+	// A widget's place is in pixels from the centre of the screen, counted from its UI root.
+	private static bool OnScreen (Transform t) {
+		UIRoot root = NGUITools.FindInParents<UIRoot>(t.gameObject);
+		Vector3 p = root == null ? Vector3.zero : t.position - root.transform.position;
+		return Math.Abs(p.x) <= Screen.width / 2f && Math.Abs(p.y) <= Screen.height / 2f;
+	}
+
 	private static void PrintScreen () {
 		foreach (Component c in Engine.ActiveComponents()) {
-			if (c is UIWidget w && w.enabled && w.alpha > 0.001f && Visible(w.transform)) {
+			if (c is UIWidget w && w.enabled && w.alpha > 0.001f && Visible(w.transform) && OnScreen(w.transform)) {
 				StringBuilder sb = new StringBuilder("screen: " + w.name);
 				if (w is UILabel label) {
 					if (label.text == "") {

@@ -78,6 +78,7 @@ public static partial class Scenes {
 
 		// The game's interface sits apart from the arena, so rocks and blasts never touch its colliders.
 		Transform ui = Obj("Game_UI", gameRoot.transform, 0, -1000, 0).transform;
+		ui.gameObject.Add<UIRoot>();
 		GameObject injury = Sprite("InjuryFlash", ui, "injury-flash").gameObject;
 		injury.SetActive(false);
 		player.Add<TurboBlaster>()
@@ -106,6 +107,7 @@ public static partial class Scenes {
 		combo.gameObject.SetActive(false);
 
 		UILabel level = Label("LevelUp_Label", ui, "LEVEL UP!");
+		level.transform.localPosition = new Vector3(0, 500, 0);
 		TweenPosition levelTween = level.gameObject.Add<TweenPosition>();
 		levelTween.Set("from", new Vector3(0, 500, 0)).Set("to", new Vector3(0, 200, 0)).Set("duration", 0.5f).enabled = false;
 		level.gameObject.Add<Game_LevelController>();
@@ -139,6 +141,11 @@ public static partial class Scenes {
 		Transform hud = gameRoot.transform.Find("Game_UI");
 
 		GameObject unlockRoot = Obj("Unlock_Root", null, 0, -1000, 0);
+		unlockRoot.Add<UIRoot>();
+		// The AR camera for the unlock scan, under its own name: ARCamera - 2 is the AR view's.
+		GameObject unlockCamera = Obj("Unlock_ARCamera", unlockRoot.transform);
+		unlockCamera.Add<Camera>();
+		unlockCamera.Add<QCARBehaviour>();
 		GameObject question = Obj("Unlock_UI", unlockRoot.transform);
 		UILabel text = Label("Unlock_Text", question.transform, "Unlock the full game by scanning a special trigger. Ready?");
 		GameObject yes = Button("btn_Yes", question.transform);

@@ -70,10 +70,11 @@ public class ContentTests {
 		string output = PlayerRun.Run("wait 1; hold btn_GyroLeft 1; show ARCamera - 2; hold btn_GyroUp 2; show ARCamera - 2");
 		Assert.Contains("euler (0.0, 298.0, 0.0)", output.Each("show ARCamera - 2")[0]);
 		Assert.Contains("euler (275.0, 298.0, 0.0)", output.Each("show ARCamera - 2")[1]);
-		string gyro = PlayerRun.Run("wait 1; screen; show ARCamera - 2; orient Portrait; show ARCamera - 2", "--gyro");
+		string gyro = PlayerRun.Run("wait 1; screen; show ARCamera - 2; orient Portrait; show ARCamera - 2; orient LandscapeRight; show ARCamera - 2", "--gyro");
 		Assert.DoesNotContain("btn_Gyro", gyro.After("screen"));
 		Assert.Contains("euler (0.0, 0.0, 90.0)", gyro.Each("show ARCamera - 2")[0]);
 		Assert.Contains("euler (0.0, 0.0, 0.0)", gyro.Each("show ARCamera - 2")[1]);
+		Assert.Contains("euler (0.0, 0.0, 270.0)", gyro.Each("show ARCamera - 2")[2]);
 	}
 
 	[Fact]

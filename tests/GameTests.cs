@@ -55,6 +55,7 @@ public class GameTests {
 		string[] screens = output.Each("screen");
 		Assert.Contains("show: TurboBlast(Clone) active", output.After("show TurboBlast(Clone)"));
 		Assert.Contains("screen: Score_Label \"20\"", screens[0]);
+		Assert.DoesNotContain("LevelUp_Label", screens[0]);
 		Assert.Contains("clip stagger", output.Each("show Elementor")[0]);
 		Assert.Contains("screen: Combo_Label \"x2\" color green", screens[1]);
 		Assert.Contains("position (0.0, -800.0, 0.0)", output.After("show LevelUp_Label"));
@@ -90,9 +91,11 @@ public class GameTests {
 	[Fact]
 	public void GameTargetPlaysTheGameInsideTheArViewAndGoesBack () {
 		string start = "wait 1; press Menu_Main; wait 1; found MS5_Game; wait 0.5; show Elementor; wait 2; show ARCamera - 2; ";
-		string output = PlayerRun.Run(start + "press btn_Continue; wait 2; screen; wait 27; screen; wait 8; screen; press btn_Locked; wait 1; screen; show ARCamera - 2; show Game_Root");
+		string output = PlayerRun.Run(start + "found MS1_TurboCycle; press btn_Continue; wait 2; screen; wait 27; screen; wait 8; screen; press btn_Locked; wait 1; screen; show ARCamera - 2; show Game_Root; found MS1_TurboCycle");
 		Assert.Contains("clip enter", output.After("show Elementor"));
 		Assert.Contains("show: ARCamera - 2 inactive", output.Each("show ARCamera - 2")[0]);
+		Assert.Contains("player: no AR camera is running", output.Each("found MS1_TurboCycle")[0]);
+		Assert.Contains("flurry: event N-Tek experience: TurboCycle", output.Each("found MS1_TurboCycle")[1]);
 		string[] screens = output.Each("screen").Skip(1).ToArray();
 		Assert.Contains("screen: HUD_Label", output.Each("screen")[0]);
 		Assert.Contains("Tap to fire the Turbo Blaster", screens[0]);

@@ -103,6 +103,12 @@ public class LoadingTests {
 			run.Until(() => BundleLoader.Bundles.ContainsKey("missing"));
 			Assert.Null(BundleLoader.Bundles["missing"]);
 			Assert.Contains("error: Error downloading: 404", run.Output);
+
+			Application.offline = true;
+			loader.LoadAsset("offline");
+			run.Until(() => BundleLoader.Bundles.ContainsKey("offline"));
+			Assert.Null(BundleLoader.Bundles["offline"]);
+			Assert.Contains("error: Error downloading: No network connection", run.Output);
 		}
 		File.Delete(local);
 		File.Delete(Path.Combine(server.root, "remote.asset"));

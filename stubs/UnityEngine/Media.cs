@@ -373,6 +373,10 @@ namespace UnityEngine {
 				bytes = File.ReadAllBytes(cachePath);
 				return;
 			}
+			if (Application.offline) {
+				error = "No network connection";
+				return;
+			}
 			task = System.Threading.Tasks.Task.Run(async () => {
 				try {
 					System.Net.Http.HttpResponseMessage response = await client.GetAsync(url);

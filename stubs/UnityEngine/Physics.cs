@@ -13,7 +13,13 @@ namespace UnityEngine {
 	}
 
 	public class Light : Behaviour {
-		public float intensity = 1;
+		private float level = 1;
+
+		// The engine keeps a light's intensity within 0..8.
+		public float intensity {
+			get { return level; }
+			set { level = Mathf.Clamp(value, 0, 8); }
+		}
 	}
 
 	public class Collider : Component {
