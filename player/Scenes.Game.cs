@@ -109,7 +109,7 @@ public static partial class Scenes {
 		UILabel level = Label("LevelUp_Label", ui, "LEVEL UP!");
 		level.transform.localPosition = new Vector3(0, 500, 0);
 		TweenPosition levelTween = level.gameObject.Add<TweenPosition>();
-		levelTween.Set("from", new Vector3(0, 500, 0)).Set("to", new Vector3(0, 200, 0)).Set("duration", 0.5f).enabled = false;
+		levelTween.Set("from", level.transform.localPosition).Set("to", new Vector3(0, 200, 0)).Set("duration", 0.5f).enabled = false;
 		level.gameObject.Add<Game_LevelController>();
 
 		GameObject endUnlocked = Popup("Popup_EndUnlocked", ui, "GAME OVER", "btn_Unlocked");
