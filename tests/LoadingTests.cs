@@ -26,6 +26,10 @@ public class LoadingTests {
 			Engine.RegisterScene("Local", () => new GameObject("LocalRoot"));
 			server.Put("1/Android/Streamed.unity3d", "Streamed\n");
 			server.Put("1/Android/Added.unity3d", "Added\n");
+			SceneLoader.loadSceneAdditive("Added");
+			run.Until(() => GameObject.Find("AddedRoot") != null);
+			run.Frames(10);
+			Assert.All(run.lines.FindAll(l => l.StartsWith("log: (Unity) scene loading progress: ")), l => Assert.True(float.Parse(l.Substring(37), System.Globalization.CultureInfo.InvariantCulture) <= 1, l));
 			List<string> events = new List<string>();
 			Action began = () => events.Add("began"), complete = () => events.Add("complete");
 			Action<float> progress = p => events.Add("progress");
@@ -51,9 +55,11 @@ public class LoadingTests {
 				run.Until(() => failed);
 				Assert.Contains("error: ERROR DOWNLOADING: 404", run.Output);
 
+				failed = false;
 				Application.offline = true;
 				SceneLoader.loadSceneAdditive("Offline");
 				run.Frames(30);
+				Assert.True(failed);
 				Assert.Null(GameObject.Find("OfflineRoot"));
 				Assert.Equal(0, PlayerPrefs.GetInt("SceneCache_Offline_1"));
 				Application.offline = false;
@@ -98,6 +104,9 @@ public class LoadingTests {
 
 			BundleLoader.Unload("local");
 			Assert.Null(BundleLoader.Bundles["local"]);
+			loader.LoadAsset("local");
+			run.Until(() => BundleLoader.Bundles["local"] != null);
+			Assert.Null(BundleLoader.InstantiateMainAssset("never-loaded"));
 
 			loader.LoadAsset("missing");
 			run.Until(() => BundleLoader.Bundles.ContainsKey("missing"));

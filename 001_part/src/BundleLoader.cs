@@ -104,7 +104,7 @@ public partial class BundleLoader : MonoBehaviour {
 
 		}	
 
-		_bundles.Add(asset, bundle);
+		_bundles[asset] = bundle;
 
 		yield return null;
 	}
@@ -121,7 +121,7 @@ public partial class BundleLoader : MonoBehaviour {
 	}
 
 	private static bool isBundleAvailable(string name) {
-		if (Instance._bundles[name] == null) {
+		if (!Instance._bundles.ContainsKey(name) || Instance._bundles[name] == null) {
 			Debug.LogError("Bundle has not been loaded, or has already been instantiated");
 			return false;
 		}

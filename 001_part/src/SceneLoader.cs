@@ -147,6 +147,10 @@ public class SceneLoader : MonoBehaviour {
 			Debug.Log ("Trying to load " + name + " from " + url);
 
 			if (!isSceneCached (name, System.Convert.ToInt32(version.Replace(".", String.Empty))) && Application.internetReachability == NetworkReachability.NotReachable) {
+				if (downloadError != null) {
+					this.downloadError();
+				}
+
 				yield break;
 			}
 
@@ -261,8 +265,6 @@ public class SceneLoader : MonoBehaviour {
 
 	private void UpdateProgress (float progress) {
 		_progress = _lastProgress + progress;
-
-		_lastProgress = _progress;
 
 		Debug.Log ("(Unity) scene loading progress: " + _progress);
 
