@@ -89,8 +89,9 @@ public class ContentTests {
 		Assert.Contains("device: movie Video.mp4", taps[2]);
 		Assert.Contains("device: movie Video.mp4", taps[3]);
 		Assert.DoesNotContain("device: movie", taps[4]);
-		string unarmed = PlayerRun.Run(narrativeEnded + "found MS6_CommandCenter; wait 2; press btn_Continue; wait 1; lost MS6_CommandCenter; found MS1_TurboCycle; wait 1; tap 640 360");
+		string unarmed = PlayerRun.Run(narrativeEnded + "found MS6_CommandCenter; wait 2; press btn_Continue; wait 1; lost MS6_CommandCenter; found MS1_TurboCycle; wait 1; tap 640 360; key Escape; wait 1; show btn_Continue");
 		Assert.DoesNotContain("device: movie", unarmed);
+		Assert.Contains("show: btn_Continue active", unarmed.After("show btn_Continue"));
 	}
 }
 

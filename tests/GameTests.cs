@@ -4,7 +4,7 @@ using System.Text;
 using Xunit;
 
 public class GameTests {
-	private const string Unlock = "wait 1; press btn_Yes; found MS5_Unlock; wait 1; press btn_StartGameUnlocked; wait 1; ";
+	internal const string Unlock = "wait 1; press btn_Yes; found MS5_Unlock; wait 1; press btn_StartGameUnlocked; wait 1; ";
 
 	private static string Taps (int count) {
 		return string.Concat(Enumerable.Repeat("tap 640 360; ", count));
@@ -108,5 +108,26 @@ public class GameTests {
 		string ending = PlayerRun.Run(start + "press btn_Continue; wait 2; press btn_Continue; wait 2; press btn_Continue; wait 1; screen; show ARCamera - 2");
 		Assert.DoesNotContain("Score_Label", ending.After("screen"));
 		Assert.Contains("show: ARCamera - 2 active", ending.Each("show ARCamera - 2")[1]);
+	}
+}
+
+[Collection("engine")]
+public class GameRulesTests {
+	[Fact]
+	public void ComboClimbsToTheTopTierAndShowsX10 () {
+		using (EngineRun run = new EngineRun()) {
+			Scenes.Register();
+			UnityEngine.Engine.LoadNow("Start_PlayGame", false);
+			System.Reflection.MethodInfo command = typeof(Program).GetMethod("Command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			foreach (string line in GameTests.Unlock.TrimEnd(' ', ';').Split("; ")) {
+				command.Invoke(null, new object[] { line });
+			}
+			for (int i = 0; i < 1001; i++) {
+				GameManager.Instance.IncrementScore(20);
+			}
+			UILabel label = UnityEngine.GameObject.Find("Combo_Label").GetComponent<UILabel>();
+			Assert.Equal("x10", label.text);
+			Assert.Equal(UnityEngine.Color.black, label.color);
+		}
 	}
 }

@@ -156,7 +156,8 @@ public class CameraMotion : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Restore the prior world center mode
-        QCARManager.Instance.WorldCenterMode = previousWorldCenterMode;
+        // Restore the prior world center mode, which Start saved only with a gyroscope
+        if (gyroAvailable)
+            QCARManager.Instance.WorldCenterMode = previousWorldCenterMode;
     }
 }

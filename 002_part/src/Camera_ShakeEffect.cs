@@ -25,8 +25,11 @@ public class Camera_ShakeEffect : MonoBehaviour
             shake_intensity -= shake_decay;
 
         }
-        else
+        else if (is_AlreadyShaking)
         {
+            // The shake has decayed: back to the pose it started from.
+            transform.position = originPosition;
+            transform.rotation = originRotation;
             is_AlreadyShaking = false;
         }
     }

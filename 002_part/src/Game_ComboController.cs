@@ -40,11 +40,12 @@ public class Game_ComboController : MonoBehaviour
 
     private void onComboIncrease(byte combo_Lvl)
     {
+        _comboDisplay.text = "x" + combo_Lvl;
+
         // Combo arrives as 2, 3, 4, 5 or 10; 10 maps to 6 so it picks index 5, the last colour.
         if (combo_Lvl == 10)
             combo_Lvl = 6;
 
-        _comboDisplay.text = "x" + combo_Lvl;
         _comboDisplay.color = _colorCombo[combo_Lvl - 1];
 
         PlaySound(_Audio_MultiUP);

@@ -305,6 +305,14 @@ public class IXRITROSceneController : MonoBehaviour
 			conversation.ResetConversation();
 			
 			conversation = null;
+			
+			// Stop the enhancement of the dropped step
+			if(enhancement != null)
+			{
+				enhancement.EndEnhancement();
+			}
+			
+			enhancement = null;
 		}
 	}
 	

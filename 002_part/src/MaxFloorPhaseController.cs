@@ -79,7 +79,8 @@ public class MaxFloorPhaseController : MonoBehaviour
 	
 	IEnumerator StartNextPhase()
 	{
-		if (isTransitioning)
+		// A phase without a next phase has nothing to switch to.
+		if (isTransitioning || !nextPhase)
 		{
 			yield break;
 		}
@@ -146,7 +147,7 @@ public class MaxFloorPhaseController : MonoBehaviour
 			}
 		}
 		
-		// This runs even when the branch above is skipped, so nextPhase must be set.
+		// This runs even when the branch above is skipped; the check at the top ensures nextPhase.
 		nextPhase.SetActive(true);
 		maxModel.SetActive(false);
 		

@@ -34,6 +34,8 @@ public class PhotoCamera : MonoBehaviour {
 		
 	bool _closeButtonExists = true;
 
+	int _antiAliasing;
+
 	// Singleton instance
 	public static PhotoCamera Instance
 	{
@@ -166,7 +168,8 @@ public class PhotoCamera : MonoBehaviour {
         PlayerPrefs.SetString("PhotoPath", _photoPath);
         PlayerPrefs.Save();
 		
-		// Disable anti-aliasing for faster screenshot
+		// Disable anti-aliasing for faster screenshot; _takePhoto restores it after the capture
+		_antiAliasing = QualitySettings.antiAliasing;
 		QualitySettings.antiAliasing = 0;
 		
 		HideUI();
@@ -195,6 +198,7 @@ public class PhotoCamera : MonoBehaviour {
 		Debug.Log("Capture preview");
 		_preview.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
 		_preview.Apply();
+		QualitySettings.antiAliasing = _antiAliasing;
 		
 		yield return new WaitForEndOfFrame();
 		
@@ -223,6 +227,7 @@ public class PhotoCamera : MonoBehaviour {
 			portraitTex.Apply();
 
 			bytes = portraitTex.EncodeToPNG();        
+			Destroy(portraitTex);
 
 		}
 

@@ -109,7 +109,7 @@ public class Share_Manager : MonoBehaviour {
 	}
 	void onPreviewClosed()
 	{
-		screenshotButton.ShowButton(_isCurrentlyTracking, 0.25f);
+		screenshotButton.ShowButton(_isCurrentlyTracking && !IXRITROTrackableEventHandler.trackableName.StartsWith(gameTrackableNamePrefix), 0.25f);
 		shareButton.ShowButton(false, 0.25f);
 	}
 	void onSharingSuccess(string _t){
