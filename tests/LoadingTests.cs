@@ -29,7 +29,8 @@ public class LoadingTests {
 			SceneLoader.loadSceneAdditive("Added");
 			run.Until(() => GameObject.Find("AddedRoot") != null);
 			run.Frames(10);
-			Assert.All(run.lines.FindAll(l => l.StartsWith("log: (Unity) scene loading progress: ")), l => Assert.True(float.Parse(l.Substring(37), System.Globalization.CultureInfo.InvariantCulture) <= 1, l));
+			const string progressLine = "log: (Unity) scene loading progress: ";
+			Assert.All(run.lines.FindAll(l => l.StartsWith(progressLine)), l => Assert.True(float.Parse(l.Substring(progressLine.Length), System.Globalization.CultureInfo.InvariantCulture) <= 1, l));
 			List<string> events = new List<string>();
 			Action began = () => events.Add("began"), complete = () => events.Add("complete");
 			Action<float> progress = p => events.Add("progress");
