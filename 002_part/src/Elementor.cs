@@ -29,9 +29,9 @@ public class Elementor : MonoBehaviour
         appearPositions[3] = new Vector3(1.577495f, 0, 0);
         appearPositions[4] = new Vector3(-1.577495f, 0, 0);
 
-        occupiedPositions = new bool[5];
+        occupiedPositions = new bool[appearPositions.Length];
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < occupiedPositions.Length; i++)
         {
             occupiedPositions[i] = false;
         }
@@ -111,10 +111,9 @@ public class Elementor : MonoBehaviour
 
     private Vector3 GetRandomPosition()
     {
-        int count = 0;
         // Integer Random.Range excludes the maximum, giving 0..4.
-        lastRand = Random.Range(0, appearPositions.Length - 0);
-        count = lastRand;
+        lastRand = Random.Range(0, appearPositions.Length);
+        int firstSlot = lastRand;
 
         // Steps forward from the random slot to the next free one, wrapping at the end. If all
         // five are taken it returns the zero vector, which is slot 0's position.
@@ -122,7 +121,7 @@ public class Elementor : MonoBehaviour
         {
             lastRand = lastRand + 1 == appearPositions.Length ? 0 : lastRand + 1;
 
-            if (lastRand == count)
+            if (lastRand == firstSlot)
                 return new Vector3();
         }
 
@@ -135,7 +134,7 @@ public class Elementor : MonoBehaviour
     {
         // Slots are cleared each round; the creature takes one and each rock another. curLevel
         // stops at 2, so at most 4 rocks fill the other 4 slots.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < occupiedPositions.Length; i++)
             occupiedPositions[i] = false;
 
         transform.localPosition = GetRandomPosition();
@@ -161,10 +160,10 @@ public class Elementor : MonoBehaviour
         {
             can_BeHurt = false;
             // Range(0, 4) gives 0..3, so the message shows on about one hit in four.
-            int rand10 = Random.Range(0, 4);
+            int rand = Random.Range(0, 4);
 
-            if (rand10 == 0)
-                StartCoroutine(GameManager.Instance.hud.DisplayMessage(4));
+            if (rand == 0)
+                StartCoroutine(GameManager.Instance.hud.DisplayMessage((int)HUD.HUD_MESSAGE.HIT));
 
 
             Debug.Log("Hurt");

@@ -13,7 +13,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector] public bool gameStarted;
     private bool isIxritroMode;
     private bool is_Unlocked;
-    private int score_multiplier = 1;
+    private int hits_SinceInjury = 1;
     private byte current_Combo = 1;
     /// <summary>
     /// Score thresholds for levels 1 and 2. Update stops at curLevel 2, so ThrowRocks gets at most
@@ -163,11 +163,11 @@ public class GameManager : MonoBehaviour
 	public void IncrementScore(int amount)
     {
 
-        // score_multiplier counts hits since the last injury. It rises before the combo check, so
-        // the hit that crosses a threshold already scores at the new combo.
-        score_multiplier++;
+        // The hit count rises before the combo check, so the hit that crosses a threshold already
+        // scores at the new combo.
+        hits_SinceInjury++;
 
-        From_scoreToCombo();
+        From_hitsToCombo();
 
         score += amount * current_Combo;
 		scoreLabel.text = score.ToString();
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour
 		{
 			healthTicks[health].spriteName = "health-red";
             // An injury drops the hit count to 0 and the combo back to x1.
-            score_multiplier = 0;
+            hits_SinceInjury = 0;
             _shake.Shake();
 
             if (current_Combo > 1)
@@ -218,9 +218,9 @@ public class GameManager : MonoBehaviour
     /// The combo climbs at most one tier per hit: above 10 hits x2, 30 x3, 100 x4, 200 x5, 1000
     /// x10. Example: counting from 1, the 10th hit makes 11 and scores 20 × 2 = 40.
     /// </summary>
-    private void From_scoreToCombo()
+    private void From_hitsToCombo()
     {
-        if (score_multiplier > 1000 && current_Combo ==5 )
+        if (hits_SinceInjury > 1000 && current_Combo ==5 )
         {
             current_Combo = 10;
             
@@ -230,7 +230,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        if (score_multiplier > 200 && current_Combo == 4)
+        if (hits_SinceInjury > 200 && current_Combo == 4)
         {
             current_Combo = 5;
 
@@ -240,7 +240,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        if (score_multiplier > 100 && current_Combo == 3)
+        if (hits_SinceInjury > 100 && current_Combo == 3)
         {
             current_Combo = 4;
 
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        if(score_multiplier > 30  && current_Combo == 2)
+        if(hits_SinceInjury > 30  && current_Combo == 2)
         {
             current_Combo = 3;
             
@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         
-        if(score_multiplier > 10  && current_Combo == 1)
+        if(hits_SinceInjury > 10  && current_Combo == 1)
         {
             current_Combo = 2;
             
@@ -281,7 +281,7 @@ public class GameManager : MonoBehaviour
         gameStarted = true;
         curLevel = 0;
         health = healthTicks.Length;
-        score_multiplier = 1;
+        hits_SinceInjury = 1;
         if (current_Combo > 1)
         {
             current_Combo = 1;
@@ -312,7 +312,7 @@ public class GameManager : MonoBehaviour
         yield return StartCoroutine(elementor.ExitElementor());
 
         StartCoroutine(StartGame());
-        StartCoroutine(hud.DisplayMessage(0));
+        StartCoroutine(hud.DisplayMessage((int)HUD.HUD_MESSAGE.AIM));
     }
 
 	private IEnumerator StartGame()
