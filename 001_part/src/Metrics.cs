@@ -64,13 +64,7 @@ public class Metrics: MonoBehaviour {
 	}
 	
 	public static void TimedEvent(string eventName) {
-		bool didRemove = false;
-		if (Instance.createdTimedEvents.Contains (eventName.ToLower ()))
-		{
-			didRemove = true;
-		}
-
-		if (didRemove) {
+		if (Instance.createdTimedEvents.Contains (eventName.ToLower ())) {
 			Instance.createdTimedEvents.Remove(eventName.ToLower());
 			FlurryAndroid.endTimedEvent (eventName);
 		} else {

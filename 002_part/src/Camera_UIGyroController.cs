@@ -45,9 +45,6 @@ public class Camera_UIGyroController : MonoBehaviour
     private void OnPress(bool isDown)
     {
         _isDown = isDown;
-
-        if (!_isDown)
-            return;
     }
 
     /// <summary>

@@ -89,7 +89,7 @@ public class Game_UIController : MonoBehaviour
 
             case 6:
                 Game_UnlockManager.Instance.Start_UnlockedGame();
-                break; ;
+                break;
         }
     }
 	

@@ -36,7 +36,7 @@ public class HexAnchor : MonoBehaviour
 	/// <summary>
 	/// Offset relative to the size of the screen.
 	/// </summary>
-	public UnityEngine.Vector2 relativeOffset = UnityEngine.Vector2.zero;
+	public Vector2 relativeOffset = Vector2.zero;
 
 	Transform mTrans;
 	Animation mAnim;

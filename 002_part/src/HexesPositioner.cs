@@ -11,8 +11,8 @@ public class HexesPositioner : MonoBehaviour
 		int h = Screen.height;
 		int middle = Screen.width / 2;
 		// Top middle of the screen, 300 units in front of ARCamera. It is set only once.
-		Vector3 tempv3 = ARCamera.ScreenToWorldPoint(new Vector3(middle, h, 300));
-		Debug.Log("topMiddle: " + tempv3);
-		transform.localPosition =  tempv3;
+		Vector3 topMiddle = ARCamera.ScreenToWorldPoint(new Vector3(middle, h, 300));
+		Debug.Log("topMiddle: " + topMiddle);
+		transform.localPosition =  topMiddle;
 	}
 }

@@ -34,13 +34,13 @@ public class IXRITROSceneController : MonoBehaviour
 	public bool CurrentExperienceHasInfo { set { currentExperienceHasInfo = value; }}
 	
 	[SerializeField]
-	private UnityEngine.GameObject infoTextLabel;
+	private GameObject infoTextLabel;
 	private bool currentExperienceHasInfo = false;
 	
 	[SerializeField]
 	private IXRITROHomeButton homeButton;
 	
-	public UnityEngine.GameObject current3DContent;
+	public GameObject current3DContent;
 	public IXRITROTrackableEventHandler currentTrackableEventHandler;
 	public GestureHandler gestureHandler;
 	

@@ -78,8 +78,8 @@ public class PhotoCamera : MonoBehaviour {
 		// 90).
 		float width = Screen.width * previewScale;
 		float height = Screen.height * previewScale;
-		float x = ((float)Screen.width - width) / 2.0f;
-		float y = ((float)Screen.height - height) / 2.0f;
+		float x = (Screen.width - width) / 2.0f;
+		float y = (Screen.height - height) / 2.0f;
 		previewRect = new Rect(x, y, width, height);
 		
 		_photoPath = string.Empty;
@@ -222,7 +222,7 @@ public class PhotoCamera : MonoBehaviour {
 				}
 			}
 
-			Texture2D portraitTex = new Texture2D(_preview.height, (_preview.width), TextureFormat.RGB24, false);
+			Texture2D portraitTex = new Texture2D(_preview.height, _preview.width, TextureFormat.RGB24, false);
 			portraitTex.SetPixels(newPix);
 			portraitTex.Apply();
 

@@ -4,9 +4,6 @@ public class TestButtons : MonoBehaviour {
 	
 	private byte btn_Type;
 
-	public TestButtons(){}
-
-
 	void Start()
 	{
 		btn_Type = 0; // Default fallback

@@ -1,17 +1,18 @@
 using UnityEngine;
+using System.Collections;
 
 public class UIRotater : MonoBehaviour
 {
     [SerializeField] private TweenTransform toLandscapePositionTween;
     [SerializeField] private TweenTransform toPortraitPositionTween;
-    [SerializeField] private UnityEngine.Transform startPosition;
+    [SerializeField] private Transform startPosition;
 
     /// <summary>
     /// Starts true, so the first tween that can play is the portrait one.
     /// </summary>
     private bool isLandscape = true;
 
-    private System.Collections.IEnumerator Start()
+    private IEnumerator Start()
     {
         yield return new WaitForSeconds(1f);
 
@@ -30,27 +31,27 @@ public class UIRotater : MonoBehaviour
 
         // Only LandscapeLeft and Portrait change state; LandscapeRight, upside-down, face-up and
         // unknown readings keep the current one.
-        if (Input.deviceOrientation == UnityEngine.DeviceOrientation.LandscapeLeft && !isLandscape)
+        if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft && !isLandscape)
         {
             // Setting the flag first keeps later frames from restarting the same tween.
             isLandscape = true;
             StartCoroutine(RotateToLandscape());
         }
-        else if (Input.deviceOrientation == UnityEngine.DeviceOrientation.Portrait && isLandscape)
+        else if (Input.deviceOrientation == DeviceOrientation.Portrait && isLandscape)
         {
             isLandscape = false;
             StartCoroutine(RotateToPortrait());
         }
     }
 
-    private System.Collections.IEnumerator RotateToLandscape()
+    private IEnumerator RotateToLandscape()
     {
         this.toLandscapePositionTween.Reset();
         this.toLandscapePositionTween.enabled = true;
         yield return null;
     }
 
-    private System.Collections.IEnumerator RotateToPortrait()
+    private IEnumerator RotateToPortrait()
     {
         this.toPortraitPositionTween.Reset();
         this.toPortraitPositionTween.enabled = true;
