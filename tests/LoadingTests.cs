@@ -97,17 +97,17 @@ public class LoadingTests {
 			Assert.True(File.Exists(Path.Combine(persistent, "Bundles", "remote.asset")));
 			Assert.Equal(1, PlayerPrefs.GetInt("LastAssetBundleDownloadVersion"));
 
-			GameObject clone = BundleLoader.InstantiateMainAssset("remote");
+			GameObject clone = BundleLoader.InstantiateMainAsset("remote");
 			Assert.Equal("RemoteMain(Clone)", clone.name);
 			Assert.Null(BundleLoader.Bundles["remote"]);
-			Assert.Null(BundleLoader.InstantiateMainAssset("remote"));
+			Assert.Null(BundleLoader.InstantiateMainAsset("remote"));
 			Assert.Contains("error: Bundle has not been loaded, or has already been instantiated", run.Output);
 
 			BundleLoader.Unload("local");
 			Assert.Null(BundleLoader.Bundles["local"]);
 			loader.LoadAsset("local");
 			run.Until(() => BundleLoader.Bundles["local"] != null);
-			Assert.Null(BundleLoader.InstantiateMainAssset("never-loaded"));
+			Assert.Null(BundleLoader.InstantiateMainAsset("never-loaded"));
 
 			loader.LoadAsset("missing");
 			run.Until(() => BundleLoader.Bundles.ContainsKey("missing"));

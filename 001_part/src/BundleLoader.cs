@@ -109,7 +109,7 @@ public partial class BundleLoader : MonoBehaviour {
 		yield return null;
 	}
 
-	public static GameObject InstantiateMainAssset (string name, bool unloadBundle = true) {
+	public static GameObject InstantiateMainAsset (string name, bool unloadBundle = true) {
 		return InstantiateMainAsset<GameObject>(name, unloadBundle);
 	}
 	
